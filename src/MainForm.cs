@@ -87,11 +87,10 @@ namespace M_P_ITEMS_VIEW
         DataTable dt = null;
         DataRow dr = null;
         /// <summary>
-        /// The COM object is created when the form is constructed. If the ProgID is not registered,
-        /// GetTypeFromProgID returns null and CreateInstance throws, so the form cannot be built at
-        /// all.
+        /// The COM object is created by its ProgID when the form is constructed. If no class is
+        /// registered under it, CreateObject throws, so the form cannot be built at all.
         /// </summary>
-        object FuncStorageComObj = Activator.CreateInstance(Type.GetTypeFromProgID("FuncStorage.FuncStorage"));
+        object FuncStorageComObj = Microsoft.VisualBasic.Interaction.CreateObject("FuncStorage.FuncStorage");
         SqlDataAdapter adapter = null;
         /// <summary>
         /// Mirrors chkHAVINGSEGMENTS. A value of 1 makes SetITEMS take the tiered-band path.
@@ -715,6 +714,7 @@ namespace M_P_ITEMS_VIEW
             this.gridView1.OptionsView.ShowGroupPanel = false;
             this.gridView1.OptionsView.ShowIndicator = false;
             this.gridView1.OptionsView.ShowVertLines = false;
+            this.gridView1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.gridView1_KeyDown);
             // 
             // panelControl5
             // 
@@ -1461,6 +1461,8 @@ namespace M_P_ITEMS_VIEW
             }
             // The status is shown as text only. STATE is never read back from it.
             this.lblState.Text = dr[13].ToString();
+            // Moves the pick lists, and the codes bound to them, to the item's own category and level.
+            Refu();
         }
         /// <summary>
         /// 退出按钮
@@ -1755,8 +1757,7 @@ namespace M_P_ITEMS_VIEW
         }
 
         /// <summary>
-        /// This handler is not attached in InitializeComponent, so it runs only if it is wired
-        /// elsewhere.
+        /// Attached to gridView1.KeyDown in InitializeComponent.
         /// </summary>
         private void gridView1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
