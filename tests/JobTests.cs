@@ -98,7 +98,7 @@ public class JobTests
             foreach (string name in new[] { "txtITEMNAME", "pceITEMSORTNAME", "chkISMEDICINE", "gridControl1", "btnAdd", "btnUpdate", "btnSave", "btnExit" })
                 Assert.False(form.Get<Control>(name).Enabled, name);
             form.Answer = DialogResult.Cancel;
-            ToolStripItem exit = form.Form.Controls.OfType<ToolStrip>().Single().Items[0];
+            ToolStripItem exit = form.Form.Controls.OfType<DevExpress.XtraBars.BarDockControl>().SelectMany(dock => dock.Controls.OfType<ToolStrip>()).Single().Items[0];
             exit.PerformClick();
             Driver.Pump();
             Assert.True(form.Form.Visible);

@@ -64,8 +64,13 @@ namespace DevExpress.XtraBars
         public string Text { get; set; }
     }
 
+    /// <summary>Empty until the bar manager puts its toolbar into the top one.</summary>
     public class BarDockControl : Panel
     {
+        public BarDockControl()
+        {
+            Size = Size.Empty;
+        }
     }
 
     public class BarManager : Component, ISupportInitialize
@@ -84,7 +89,10 @@ namespace DevExpress.XtraBars
 
         public void BeginInit() { }
 
-        /// <summary>Puts a toolbar with a button for each linked item at the top of the form.</summary>
+        /// <summary>
+        /// Puts a toolbar with a button for each linked item into the first dock control, docked at the
+        /// top of the form.
+        /// </summary>
         public void EndInit()
         {
             ToolStrip strip = new ToolStrip();
@@ -98,7 +106,9 @@ namespace DevExpress.XtraBars
                     strip.Items.Add(button);
                 }
             }
-            Form.Controls.Add(strip);
+            DockControls[0].Dock = DockStyle.Top;
+            DockControls[0].Height = strip.PreferredSize.Height;
+            DockControls[0].Controls.Add(strip);
         }
     }
 }
