@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Columns;
@@ -17,11 +18,12 @@ namespace DevExpress.XtraGrid
 {
     public class GridControl : Control, ISupportInitialize
     {
-        internal readonly DataGridView Grid = new GridTable();
+        internal readonly GridTable Grid;
         object dataSource;
 
         public GridControl()
         {
+            Grid = new GridTable(this);
             Grid.Dock = DockStyle.Fill;
             Controls.Add(Grid);
         }
@@ -39,30 +41,153 @@ namespace DevExpress.XtraGrid
             {
                 dataSource = value;
                 Grid.ReadOnly = !MainView.OptionsBehavior.Editable;
-                Grid.AllowUserToAddRows = MainView.OptionsView.NewItemRowPosition == NewItemRowPosition.Bottom;
                 Grid.SelectionMode = Grid.ReadOnly ? DataGridViewSelectionMode.FullRowSelect : DataGridViewSelectionMode.CellSelect;
-                Grid.DataSource = value;
+                Grid.Bind((CurrencyManager)BindingContext[value], !Grid.ReadOnly && MainView.OptionsView.NewItemRowPosition == NewItemRowPosition.Bottom);
             }
         }
 
         public void BeginInit() { }
         public void EndInit() { }
+    }
 
-        /// <summary>Enter raises KeyDown before the grid moves on, as in an edited cell.</summary>
-        class GridTable : DataGridView
+    /// <summary>
+    /// The rows of a CurrencyManager, filled in here (Mono's own binding of a new row adds blank rows
+    /// to the table), and below them the new-item row where the view has one: a row typed into it
+    /// becomes a row of the table when Enter leaves its last column and when the grid loses the focus.
+    /// Enter ends the cell's edit and raises the view's KeyDown once; with EnterMoveNextColumn it then
+    /// moves to the next column, or from the last one to the first column of the next row.
+    /// </summary>
+    class GridTable : DataGridView
+    {
+        readonly GridControl owner;
+        CurrencyManager rows;
+        bool newItemRow, filling;
+
+        public GridTable(GridControl owner)
         {
-            protected override bool ProcessDialogKey(Keys keyData)
+            this.owner = owner;
+            AllowUserToAddRows = false;
+        }
+
+        public CurrencyManager Manager { get { return rows; } }
+
+        public bool OnNewItemRow
+        {
+            get { return newItemRow && CurrentCell != null && CurrentCell.RowIndex == rows.Count; }
+        }
+
+        bool EnterMovesNextColumn
+        {
+            get { return owner.MainView.OptionsNavigation.EnterMoveNextColumn && CurrentCell != null; }
+        }
+
+        public void Bind(CurrencyManager manager, bool withNewItemRow)
+        {
+            if (rows != null)
             {
-                if (keyData == Keys.Enter)
-                {
-                    EndEdit();
-                    KeyEventArgs e = new KeyEventArgs(keyData);
-                    OnKeyDown(e);
-                    if (e.Handled)
-                        return true;
-                }
-                return base.ProcessDialogKey(keyData);
+                ((IBindingList)rows.List).ListChanged -= ListChanged;
+                rows.PositionChanged -= PositionChanged;
             }
+            rows = manager;
+            newItemRow = withNewItemRow;
+            ((IBindingList)rows.List).ListChanged += ListChanged;
+            rows.PositionChanged += PositionChanged;
+            filling = true;
+            Columns.Clear();
+            foreach (PropertyDescriptor column in rows.GetItemProperties())
+                Columns.Add(new DataGridViewTextBoxColumn { Name = column.Name, HeaderText = column.Name, ValueType = column.PropertyType });
+            filling = false;
+            Fill();
+        }
+
+        void ListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType != ListChangedType.ItemChanged)
+                Fill();
+        }
+
+        void Fill()
+        {
+            int column = CurrentCell == null ? 0 : CurrentCell.ColumnIndex;
+            filling = true;
+            Rows.Clear();
+            foreach (DataRowView row in rows.List)
+                Rows.Add(row.Row.ItemArray);
+            if (newItemRow)
+                Rows.Add();
+            filling = false;
+            CurrentCell = rows.Position < 0 ? null : this[column, rows.Position];
+        }
+
+        void PositionChanged(object sender, EventArgs e)
+        {
+            if (!filling && rows.Position >= 0 && rows.Position < RowCount)
+                CurrentCell = this[CurrentCell == null ? 0 : CurrentCell.ColumnIndex, rows.Position];
+        }
+
+        protected override void OnCurrentCellChanged(EventArgs e)
+        {
+            base.OnCurrentCellChanged(e);
+            if (!filling && CurrentCell != null && CurrentCell.RowIndex < rows.Count)
+                rows.Position = CurrentCell.RowIndex;
+        }
+
+        protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
+        {
+            base.OnCellValueChanged(e);
+            if (!filling && e.RowIndex >= 0 && e.RowIndex < rows.Count)
+                ((DataRowView)rows.List[e.RowIndex]).Row[e.ColumnIndex] = this[e.ColumnIndex, e.RowIndex].Value ?? DBNull.Value;
+        }
+
+        void EndNewItemRow()
+        {
+            if (!newItemRow || RowCount <= rows.Count)
+                return;
+            object[] values = Rows[rows.Count].Cells.Cast<DataGridViewCell>().Select(cell => cell.Value ?? DBNull.Value).ToArray();
+            if (values.All(value => Convert.ToString(value) == ""))
+                return;
+            ((DataView)rows.List).Table.Rows.Add(values);
+            rows.Position = rows.Count - 1;
+        }
+
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData != Keys.Enter)
+                return base.ProcessDialogKey(keyData);
+            OnKeyDown(new KeyEventArgs(keyData));
+            return true;
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.KeyData != Keys.Enter || !EnterMovesNextColumn)
+            {
+                base.OnKeyDown(e);
+                return;
+            }
+            EndEdit();
+            int column = CurrentCell.ColumnIndex + 1, row = CurrentCell.RowIndex;
+            if (column == ColumnCount)
+            {
+                column = 0;
+                row++;
+                if (OnNewItemRow)
+                    EndNewItemRow();
+            }
+            base.OnKeyDown(e);
+            if (row < RowCount)
+                CurrentCell = this[column, row];
+        }
+
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+        {
+            return e.KeyData == Keys.Enter && EnterMovesNextColumn || base.ProcessDataGridViewKey(e);
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            base.OnLeave(e);
+            EndNewItemRow();
         }
     }
 }
@@ -162,7 +287,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         CurrencyManager Rows
         {
-            get { return (CurrencyManager)gridControl.BindingContext[gridControl.DataSource]; }
+            get { return gridControl.Grid.Manager; }
         }
 
         public string ActiveFilterString
@@ -181,7 +306,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public int FocusedRowHandle
         {
-            get { return Rows.Position; }
+            get { return gridControl.Grid.OnNewItemRow ? int.MinValue + 1 : Rows.Position; }
             set { Rows.Position = Math.Max(0, Math.Min(value, Rows.Count - 1)); }
         }
 
