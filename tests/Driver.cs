@@ -9,6 +9,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using M_P_ITEMS_VIEW;
@@ -128,8 +129,10 @@ public sealed class Driver : IDisposable
         Get<Control>(name).Text = text;
     }
 
+    /// <summary>Clicks a button, which takes the focus first, as a mouse click does.</summary>
     public void Click(string name)
     {
+        Get<Button>(name).Focus();
         Get<Button>(name).PerformClick();
         Pump();
     }
@@ -179,6 +182,23 @@ public sealed class Driver : IDisposable
         grid.BeginEdit(true);
         grid.EditingControl.Text = value;
         grid.EndEdit();
+        Pump();
+    }
+
+    /// <summary>
+    /// Types keys into the band grid from the first cell of a row, one at a time, as a user would:
+    /// SendKeys sends all the keys of one call to the control that has the focus when it is called.
+    /// </summary>
+    public void TypeBands(int row, string keys)
+    {
+        DataGridView grid = (DataGridView)Get<Control>("gridControl1").Controls[0];
+        grid.Focus();
+        grid.CurrentCell = grid[0, row];
+        foreach (Match key in Regex.Matches(keys, "{[A-Z]+}|."))
+        {
+            SendKeys.SendWait(key.Value);
+            Application.DoEvents();
+        }
         Pump();
     }
 

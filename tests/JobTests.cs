@@ -42,23 +42,16 @@ public class JobTests
     [Fact]
     public void AddTieredItemWithItsBands()
     {
-        using (Driver form = new Driver(server, "1"))
+        using (Driver form = new Driver(server, null))
         {
+            form.Click("btnAdd");
             form.Fill("J3", "手术");
             form.Get<CheckBox>("chkHAVINGSEGMENTS").Checked = true;
-            form.Band(0, 0, "1");
-            form.Band(0, 1, "0");
-            form.Band(0, 2, "500");
-            form.Band(0, 3, "80");
-            form.Keys("{ENTER}");
-            form.Band(1, 0, "2");
-            form.Band(1, 1, "500");
-            form.Band(1, 2, "2000");
-            form.Band(1, 3, "60");
+            form.TypeBands(0, "1{ENTER}0{ENTER}100{ENTER}90{ENTER}2{ENTER}100{ENTER}300{ENTER}70");
             form.Click("btnSave");
             Assert.Equal(new[] { "J3", "2", "新增成功!" }, form.Messages);
             Assert.Equal("0|1", server.Scalar("select printf('%d',WRITERATE)||'|'||HAVINGSEGMENTS from P_ITEMS where ITEMCODE = @p0", "J3"));
-            Assert.Equal("1:0-500@80,2:500-2000@60", server.Scalar("select group_concat(IDNO||':'||STARTFEE||'-'||ENDFEE||'@'||WRITERATE) from (select * from P_ITEMSSEGMENT where ITEMCODE = @p0 order by IDNO)", "J3"));
+            Assert.Equal("1:0-100@90,2:100-300@70", server.Scalar("select group_concat(IDNO||':'||STARTFEE||'-'||ENDFEE||'@'||WRITERATE) from (select * from P_ITEMSSEGMENT where ITEMCODE = @p0 order by IDNO)", "J3"));
         }
     }
 

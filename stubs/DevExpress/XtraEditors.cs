@@ -153,7 +153,10 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    /// <summary>The panel that a PopupContainerEdit shows; hidden until shown so.</summary>
+    /// <summary>
+    /// The panel that a PopupContainerEdit shows; hidden until shown so. Escape in it, or the focus
+    /// leaving it, hides it without a pick, the edit keeping its value.
+    /// </summary>
     public class PopupContainerControl : PanelControl
     {
         public PopupContainerControl()
@@ -163,6 +166,28 @@ namespace DevExpress.XtraEditors
         }
 
         public PopupContainerEdit OwnerEdit { get; set; }
+
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData != Keys.Escape || OwnerEdit == null)
+                return base.ProcessDialogKey(keyData);
+            PopupContainerEdit edit = OwnerEdit;
+            Cancel();
+            edit.Focus();
+            return true;
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            base.OnLeave(e);
+            Cancel();
+        }
+
+        void Cancel()
+        {
+            Visible = false;
+            OwnerEdit = null;
+        }
     }
 }
 

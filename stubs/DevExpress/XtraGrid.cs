@@ -184,6 +184,14 @@ namespace DevExpress.XtraGrid
             return e.KeyData == Keys.Enter && EnterMovesNextColumn || base.ProcessDataGridViewKey(e);
         }
 
+        /// <summary>Mono's DoEvents hands an edited cell's Enter here, not to ProcessDialogKey.</summary>
+        protected override bool ProcessKeyPreview(ref Message m)
+        {
+            if (m.Msg == 0x100 && (Keys)m.WParam.ToInt32() == Keys.Enter)
+                return ProcessDialogKey(Keys.Enter);
+            return base.ProcessKeyPreview(ref m);
+        }
+
         protected override void OnLeave(EventArgs e)
         {
             base.OnLeave(e);
