@@ -1120,6 +1120,8 @@ namespace M_P_ITEMS_VIEW
         /// </summary>
         public void SetITEMS()
         {
+            // The caller's row as it was, put back when nothing is saved.
+            object[] oldRow = (htParams["dr"] as DataRow).ItemArray;
             // Tiered path: the item row and all of its band rows are written in one transaction.
             if (state == 1)
             {
@@ -1134,17 +1136,6 @@ namespace M_P_ITEMS_VIEW
                 uh.ITEMSORTCODE = this.txt_1.Text;
                 uh.UNIT = this.txtUNIT.Text;
                 uh.SPEC = this.txtSPEC.Text;
-                // An empty limit price is stored as 0. Any other text must parse as a decimal, or
-                // Convert throws before any database call.
-                if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
-                {
-                    uh.LIMITPRICE = 0;
-
-                }
-                else
-                {
-                    uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
-                }
                 // Level and category codes come from the hidden bound boxes, not from the visible
                 // popup text.
                 uh.ITEMSLEVEL = this.txt_2.Text;
@@ -1206,8 +1197,8 @@ namespace M_P_ITEMS_VIEW
                     uh.ChinaMedi = "0";
                     (htParams["dr"] as DataRow)[12] = "否";
                 }
-                // The caller's row has already been written above, so it changes even when
-                // validation fails here.
+                // The caller's row has already been written above; it is put back when validation
+                // fails here or the save rolls back.
                 if (isNull() == true)
                 {
                     uh.STATE = "1";
@@ -1222,6 +1213,18 @@ namespace M_P_ITEMS_VIEW
                     comm.Transaction = st;
                     try
                     {
+                        // An empty limit price is stored as 0. Any other text must parse as a
+                        // decimal, or Convert throws before any database call and the catch below
+                        // shows it.
+                        if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
+                        {
+                            uh.LIMITPRICE = 0;
+
+                        }
+                        else
+                        {
+                            uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
+                        }
                         comm.CommandText = szSQL;
                         AddParameters(comm, uh.ITEMCODE, uh.ITEMNAME, uh.SPELL, uh.WBX, uh.ITEMSORTCODE, uh.UNIT, uh.SPEC, uh.LIMITPRICE, uh.ITEMSLEVEL, uh.APPLYSCOPE, uh.WRITERATE, uh.HAVINGSEGMENTS, uh.ISMEDICINE, uh.SINGLEUSEABLE, uh.ChinaMedi, uh.STATE);
                         //执行增加医疗服务项目一条语句
@@ -1255,11 +1258,13 @@ namespace M_P_ITEMS_VIEW
                         MessageBox.Show(error.Message, "错误提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         // Rollback runs after the message box is closed.
                         st.Rollback();
+                        (htParams["dr"] as DataRow).ItemArray = oldRow;
                     }
                 }
                 else
                 {
                     // Validation failed and no database call was made.
+                    (htParams["dr"] as DataRow).ItemArray = oldRow;
                     return;
                 }
             }
@@ -1272,15 +1277,6 @@ namespace M_P_ITEMS_VIEW
                 uh.ITEMSORTCODE = this.txt_1.Text;
                 uh.UNIT = this.txtUNIT.Text;
                 uh.SPEC = this.txtSPEC.Text;
-                if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
-                {
-                    uh.LIMITPRICE = 0;
-                }
-                else
-                {
-                    // A non-numeric limit price throws here, outside the try block below.
-                    uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
-                }
                 uh.ITEMSLEVEL = this.txt_2.Text;
                 if (this.cbeAPPLYSCOPE.Text == "门诊")
                 {
@@ -1302,20 +1298,6 @@ namespace M_P_ITEMS_VIEW
                 (htParams["dr"] as DataRow)[5] = this.txtLIMITPRICE.Text;
                 (htParams["dr"] as DataRow)[6] = this.pceITEMSLEVEL.Text;
                 (htParams["dr"] as DataRow)[7] = this.cbeAPPLYSCOPE.Text;
-                // An empty rate defaults to 100. For example, a blank box stores WRITERATE 100 and
-                // shows "100.00" in the caller's row.
-                if (txtWRITERATE.Text.Trim().Length == 0)
-                {
-                    uh.WRITERATE = 100;
-                    (htParams["dr"] as DataRow)[8] = "100.00";
-                }
-                else
-                {
-                    // Not caught here: text that is not a decimal makes Convert throw out of
-                    // SetITEMS.
-                    uh.WRITERATE = System.Convert.ToDecimal(txtWRITERATE.Text);
-                    (htParams["dr"] as DataRow)[8] = txtWRITERATE.Text;
-                }
                 (htParams["dr"] as DataRow)[9] = "否";
                 if (this.chkISMEDICINE.Checked == true)
                 {
@@ -1349,11 +1331,34 @@ namespace M_P_ITEMS_VIEW
                 }
                 uh.STATE = "1";
                 (htParams["dr"] as DataRow)[13] = "有效";
-                // Runs after the caller's row has been written, as in the tiered path.
+                // Runs after the caller's row has been written, as in the tiered path, which puts
+                // it back when nothing is saved.
                 if (isNull() == true)
                 {
                     try
                     {
+                        if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
+                        {
+                            uh.LIMITPRICE = 0;
+                        }
+                        else
+                        {
+                            // A non-numeric limit price throws here, and the catch below shows it.
+                            uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
+                        }
+                        // An empty rate defaults to 100. For example, a blank box stores WRITERATE
+                        // 100 and shows "100.00" in the caller's row.
+                        if (txtWRITERATE.Text.Trim().Length == 0)
+                        {
+                            uh.WRITERATE = 100;
+                            (htParams["dr"] as DataRow)[8] = "100.00";
+                        }
+                        else
+                        {
+                            // Text that is not a decimal makes Convert throw; the catch below shows it.
+                            uh.WRITERATE = System.Convert.ToDecimal(txtWRITERATE.Text);
+                            (htParams["dr"] as DataRow)[8] = txtWRITERATE.Text;
+                        }
                         string szSQL = "exec Pro_AddITEMS @p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15";
                         //执行增加医疗服务项目一条语句
                         SqlCommand mycommand = new SqlCommand(szSQL,con);
@@ -1373,10 +1378,12 @@ namespace M_P_ITEMS_VIEW
                     catch (System.Exception exp)
                     {
                         MessageBox.Show(exp.Message, "错误提示!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        (htParams["dr"] as DataRow).ItemArray = oldRow;
                     }
                 }
                 else
                 {
+                    (htParams["dr"] as DataRow).ItemArray = oldRow;
                     return;
                 }
             }
@@ -1410,8 +1417,8 @@ namespace M_P_ITEMS_VIEW
                     chkHAVINGSEGMENTS.Checked = true; 
 
                     // Casts the bands to strings so their columns match the layout that SetTable
-                    // builds. The rate is cast to int first, so for example 85.50 shows as 85.
-                    string szSQL = "select CAST(IDNO as varchar) as '序号',CAST(STARTFEE as varchar) as '起始额[>]',CAST(ENDFEE as varchar) as '段终止额[≤]',CAST(WRITERATE as int)as '纳入补偿比例[%]' from P_ITEMSSEGMENT where ITEMCODE = @code";
+                    // builds, the rate with its fraction, so for example 85.50 is saved again as is.
+                    string szSQL = "select CAST(IDNO as varchar) as '序号',CAST(STARTFEE as varchar) as '起始额[>]',CAST(ENDFEE as varchar) as '段终止额[≤]',CAST(WRITERATE as varchar)as '纳入补偿比例[%]' from P_ITEMSSEGMENT where ITEMCODE = @code";
                     SqlCommand mycommand = new SqlCommand(szSQL,con);
                     mycommand.Parameters.AddWithValue("@code", code);
                     adapter = new SqlDataAdapter(mycommand);
@@ -2003,15 +2010,15 @@ namespace M_P_ITEMS_VIEW
         public void UpdateP_ITEMS()
         {
 
-            // The update path depends on whether bands already exist in the database, not on the
-            // check box. For example, 1 means existing bands are replaced from dsFQ.
+            // The update path depends on whether bands already exist in the database and the check
+            // box is still ticked. For example, 1 means existing bands are replaced from dsFQ.
             string szSQL = "select 1 from P_ITEMSSEGMENT where itemcode = @code";
             SqlCommand mycommand = new SqlCommand(szSQL,con);
             mycommand.Parameters.AddWithValue("@code", code);
             int n = Convert.ToInt32(mycommand.ExecuteScalar());
             // Existing bands: the item update, the band delete and the re-insert from dsFQ all
             // commit or roll back together.
-            if (n == 1)
+            if (n == 1 && this.chkHAVINGSEGMENTS.Checked == true)
             {
                 uh.HAVINGSEGMENTS = "1";
                 // A tiered item always stores WRITERATE 0.
@@ -2021,15 +2028,6 @@ namespace M_P_ITEMS_VIEW
                 uh.ITEMSORTCODE = this.txt_1.Text;
                 uh.UNIT = this.txtUNIT.Text;
                 uh.SPEC = this.txtSPEC.Text;
-                if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
-                {
-                    uh.LIMITPRICE = 0;
-
-                }
-                else
-                {
-                    uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
-                }
                 uh.ITEMSLEVEL = this.txt_2.Text;
                 if (this.cbeAPPLYSCOPE.Text == "门诊")
                 {
@@ -2075,6 +2073,15 @@ namespace M_P_ITEMS_VIEW
                     comm.Transaction = st;
                     try
                     {
+                        if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
+                        {
+                            uh.LIMITPRICE = 0;
+
+                        }
+                        else
+                        {
+                            uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
+                        }
                         //进行修改
                         string strSql = "exec Pro_UpdateITEMS @p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14";
                         comm.CommandText = strSql;
@@ -2107,6 +2114,11 @@ namespace M_P_ITEMS_VIEW
                         (htParams["dr"] as DataRow)[5] = this.txtLIMITPRICE.Text;
                         (htParams["dr"] as DataRow)[6] = this.pceITEMSLEVEL.Text;
                         (htParams["dr"] as DataRow)[7] = this.cbeAPPLYSCOPE.Text;
+                        (htParams["dr"] as DataRow)[8] = "0.00";
+                        (htParams["dr"] as DataRow)[9] = "是";
+                        (htParams["dr"] as DataRow)[10] = uh.ISMEDICINE == "1" ? "是" : "否";
+                        (htParams["dr"] as DataRow)[11] = uh.SINGLEUSEABLE == "1" ? "是" : "否";
+                        (htParams["dr"] as DataRow)[12] = uh.ChinaMedi == "1" ? "是" : "否";
                         // The caller's row is updated only after commit, so a rollback leaves it
                         // unchanged.
                         this.ClearTextBox();
@@ -2124,8 +2136,8 @@ namespace M_P_ITEMS_VIEW
             }
             else
             {
-                // No saved bands yet: the check box decides between adding new bands and a flat
-                // rate.
+                // No saved bands yet, or the box unticked: the check box decides between adding
+                // new bands and a flat rate.
                 if (this.chkHAVINGSEGMENTS.Checked == true)
                 {
                     uh.HAVINGSEGMENTS = "1";
@@ -2135,14 +2147,6 @@ namespace M_P_ITEMS_VIEW
                     uh.ITEMSORTCODE = this.txt_1.Text;
                     uh.UNIT = this.txtUNIT.Text;
                     uh.SPEC = this.txtSPEC.Text;
-                    if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
-                    {
-                        uh.LIMITPRICE = 0;
-                    }
-                    else
-                    {
-                        uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
-                    }
                     uh.ITEMSLEVEL = this.txt_2.Text;
                     if (this.cbeAPPLYSCOPE.Text == "门诊")
                     {
@@ -2190,6 +2194,14 @@ namespace M_P_ITEMS_VIEW
                         comm.Transaction = st;
                         try
                         {
+                            if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
+                            {
+                                uh.LIMITPRICE = 0;
+                            }
+                            else
+                            {
+                                uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
+                            }
                             string strSql = "exec Pro_UpdateITEMS @p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14";
                             comm.CommandText = strSql;
                             AddParameters(comm, uh.ITEMCODE, uh.ITEMNAME, uh.SPELL, uh.WBX, uh.ITEMSORTCODE, uh.UNIT, uh.SPEC, uh.LIMITPRICE, uh.ITEMSLEVEL, uh.APPLYSCOPE, uh.WRITERATE, uh.HAVINGSEGMENTS, uh.ISMEDICINE, uh.SINGLEUSEABLE, uh.ChinaMedi);
@@ -2216,6 +2228,11 @@ namespace M_P_ITEMS_VIEW
                             (htParams["dr"] as DataRow)[5] = this.txtLIMITPRICE.Text;
                             (htParams["dr"] as DataRow)[6] = this.pceITEMSLEVEL.Text;
                             (htParams["dr"] as DataRow)[7] = this.cbeAPPLYSCOPE.Text;
+                            (htParams["dr"] as DataRow)[8] = "0.00";
+                            (htParams["dr"] as DataRow)[9] = "是";
+                            (htParams["dr"] as DataRow)[10] = uh.ISMEDICINE == "1" ? "是" : "否";
+                            (htParams["dr"] as DataRow)[11] = uh.SINGLEUSEABLE == "1" ? "是" : "否";
+                            (htParams["dr"] as DataRow)[12] = uh.ChinaMedi == "1" ? "是" : "否";
                             this.ClearTextBox();
                             btnAdd.Enabled = true;
                             btnSave.Enabled = false;
@@ -2231,25 +2248,13 @@ namespace M_P_ITEMS_VIEW
                 }
                 else
                 {
-                    // Flat-rate update: unlike the add path there is no default of 100, so an
-                    // empty rate box throws here.
+                    // Flat-rate update.
                     uh.HAVINGSEGMENTS = "0";
-                    // This conversion is outside the try block, so a bad rate escapes
-                    // UpdateP_ITEMS.
-                    uh.WRITERATE = System.Convert.ToDecimal(this.txtWRITERATE.Text);
                     uh.ITEMCODE = txtITEMCODE.Text;
                     uh.ITEMNAME = txtITEMNAME.Text;
                     uh.ITEMSORTCODE = this.txt_1.Text;
                     uh.UNIT = this.txtUNIT.Text;
                     uh.SPEC = this.txtSPEC.Text;
-                    if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
-                    {
-                        uh.LIMITPRICE = 0;
-                    }
-                    else
-                    {
-                        uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
-                    }
                     uh.ITEMSLEVEL = this.txt_2.Text;
                     if (this.cbeAPPLYSCOPE.Text == "门诊")
                     {
@@ -2291,12 +2296,27 @@ namespace M_P_ITEMS_VIEW
                     {
                         try
                         {
+                            // Unlike the add path there is no default of 100: an empty or
+                            // non-numeric rate box throws here, and the catch below shows it.
+                            uh.WRITERATE = System.Convert.ToDecimal(this.txtWRITERATE.Text);
+                            if (string.IsNullOrEmpty(this.txtLIMITPRICE.Text))
+                            {
+                                uh.LIMITPRICE = 0;
+                            }
+                            else
+                            {
+                                uh.LIMITPRICE = System.Convert.ToDecimal(this.txtLIMITPRICE.Text);
+                            }
                             string szSQL1 = "exec Pro_UpdateITEMS @p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14";
                             //执行修改一条医疗服务项目记录的语句
                             SqlCommand mycommand1 = new SqlCommand(szSQL1,con);
                             AddParameters(mycommand1, uh.ITEMCODE, uh.ITEMNAME, uh.SPELL, uh.WBX, uh.ITEMSORTCODE, uh.UNIT, uh.SPEC, uh.LIMITPRICE, uh.ITEMSLEVEL, uh.APPLYSCOPE, uh.WRITERATE, uh.HAVINGSEGMENTS, uh.ISMEDICINE, uh.SINGLEUSEABLE, uh.ChinaMedi);
-                            // Single statement with no transaction. A failure leaves the caller's
-                            // row as it was.
+                            // No transaction: the update, then the band delete. A failure leaves
+                            // the caller's row as it was.
+                            mycommand1.ExecuteNonQuery();
+                            // A flat rate keeps no bands: those saved while the item was tiered go.
+                            mycommand1.CommandText = "delete from P_ITEMSSEGMENT where ITEMCODE = @p0";
+                            AddParameters(mycommand1, uh.ITEMCODE);
                             mycommand1.ExecuteNonQuery();
                             //给本窗体外返回框中对应的值赋值
                             (htParams["dr"] as DataRow)[0] = this.txtITEMCODE.Text;
@@ -2307,6 +2327,11 @@ namespace M_P_ITEMS_VIEW
                             (htParams["dr"] as DataRow)[5] = this.txtLIMITPRICE.Text;
                             (htParams["dr"] as DataRow)[6] = this.pceITEMSLEVEL.Text;
                             (htParams["dr"] as DataRow)[7] = this.cbeAPPLYSCOPE.Text;
+                            (htParams["dr"] as DataRow)[8] = this.txtWRITERATE.Text;
+                            (htParams["dr"] as DataRow)[9] = "否";
+                            (htParams["dr"] as DataRow)[10] = uh.ISMEDICINE == "1" ? "是" : "否";
+                            (htParams["dr"] as DataRow)[11] = uh.SINGLEUSEABLE == "1" ? "是" : "否";
+                            (htParams["dr"] as DataRow)[12] = uh.ChinaMedi == "1" ? "是" : "否";
                             this.ClearTextBox();
                             btnAdd.Enabled = true;
                             btnSave.Enabled = false;

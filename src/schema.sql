@@ -42,7 +42,7 @@ create table P_ITEMSSEGMENT (
     IDNO int,
     STARTFEE decimal(18,2),
     ENDFEE decimal(18,2),
-    WRITERATE int,
+    WRITERATE decimal(18,2),
     unique (ITEMCODE, IDNO)
 )
 GO

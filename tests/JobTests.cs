@@ -64,6 +64,7 @@ public class JobTests
             Assert.Equal(new[] { "项目编码不能为空!" }, form.Messages);
             Assert.True(form.Get<Control>("txtITEMCODE").Focused);
             Assert.Null(server.Scalar("select 1 from P_ITEMS where ITEMCODE = ''"));
+            Assert.Equal(System.DBNull.Value, ((System.Data.DataRow)M_P_ITEMS_VIEW.MainForm.htParams["dr"])[13]);
         }
     }
 
@@ -75,9 +76,11 @@ public class JobTests
         {
             Assert.False(form.Get<Control>("txtITEMCODE").Enabled);
             form.Set("txtITEMNAME", "新名");
+            form.Get<CheckBox>("chkISMEDICINE").Checked = true;
             form.Click("btnSave");
             Assert.Equal(new[] { "修改成功!" }, form.Messages);
-            Assert.Equal("新名|02|2", server.Scalar("select ITEMNAME||'|'||ITEMSORTCODE||'|'||ITEMSLEVEL from P_ITEMS where ITEMCODE = @p0", "J5"));
+            Assert.Equal("新名|02|2|1", server.Scalar("select ITEMNAME||'|'||ITEMSORTCODE||'|'||ITEMSLEVEL||'|'||ISMEDICINE from P_ITEMS where ITEMCODE = @p0", "J5"));
+            Assert.Equal("是", ((System.Data.DataRow)M_P_ITEMS_VIEW.MainForm.htParams["dr"])[10]);
         }
     }
 
@@ -158,6 +161,7 @@ public class JobTests
             form.Click("btnSave");
             Assert.Contains("UNIQUE constraint failed: P_ITEMS.ITEMCODE", Assert.Single(form.Messages));
             Assert.Equal("原有", server.Scalar("select ITEMNAME from P_ITEMS where ITEMCODE = @p0", "J10"));
+            Assert.Equal(System.DBNull.Value, ((System.Data.DataRow)M_P_ITEMS_VIEW.MainForm.htParams["dr"])[0]);
         }
     }
 

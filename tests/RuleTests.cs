@@ -44,20 +44,59 @@ public class RuleTests
             Assert.Contains("UNIQUE constraint failed", form.Messages[2]);
             Assert.Null(server.Scalar("select 1 from P_ITEMS where ITEMCODE = @p0", "R2"));
             Assert.Null(server.Scalar("select 1 from P_ITEMSSEGMENT where ITEMCODE = @p0", "R2"));
+            Assert.Equal(System.DBNull.Value, ((System.Data.DataRow)M_P_ITEMS_VIEW.MainForm.htParams["dr"])[13]);
         }
     }
 
     [Fact]
     public void EditReplacesSavedBandsFromTheGrid()
     {
-        server.AddItem("R3", "分段", "01", "1", 0m, "1,0,500,80", "2,500,2000,60");
+        server.AddItem("R3", "分段", "01", "1", 0m, "1,0,500,80.5", "2,500,2000,60");
         using (Driver form = new Driver(server, "2", Driver.Row("R3", "分段", "检查费", "次", "常规", "10", "甲类", "门诊", "0", "是", "否", "否", "否", "有效")))
         {
             Assert.Equal(2, form.Get<GridControl>("gridControl1").MainView.RowCount);
             form.Band(1, 3, "50");
             form.Click("btnSave");
             Assert.Equal(new[] { "修改成功!" }, form.Messages);
-            Assert.Equal("1@80,2@50", server.Scalar("select group_concat(IDNO||'@'||WRITERATE) from (select * from P_ITEMSSEGMENT where ITEMCODE = @p0 order by IDNO)", "R3"));
+            Assert.Equal("1@80.5,2@50", server.Scalar("select group_concat(IDNO||'@'||WRITERATE) from (select * from P_ITEMSSEGMENT where ITEMCODE = @p0 order by IDNO)", "R3"));
+        }
+    }
+
+    [Fact]
+    public void EditUntickedSwitchesToAFlatRate()
+    {
+        server.AddItem("R7", "分段", "01", "1", 0m, "1,0,500,80");
+        using (Driver form = new Driver(server, "2", Driver.Row("R7", "分段", "检查费", "次", "常规", "10", "甲类", "门诊", "0", "是", "否", "否", "否", "有效")))
+        {
+            form.Get<CheckBox>("chkHAVINGSEGMENTS").Checked = false;
+            form.Set("txtWRITERATE", "75");
+            form.Click("btnSave");
+            Assert.Equal(new[] { "修改成功!" }, form.Messages);
+            Assert.Equal("0|75", server.Scalar("select HAVINGSEGMENTS||'|'||printf('%d',WRITERATE) from P_ITEMS where ITEMCODE = @p0", "R7"));
+            Assert.Null(server.Scalar("select 1 from P_ITEMSSEGMENT where ITEMCODE = @p0", "R7"));
+            System.Data.DataRow row = (System.Data.DataRow)M_P_ITEMS_VIEW.MainForm.htParams["dr"];
+            Assert.Equal("75,否", row[8] + "," + row[9]);
+        }
+    }
+
+    [Fact]
+    public void NumberThatIsNoNumberIsShownAndNothingIsSaved()
+    {
+        using (Driver form = new Driver(server, "1"))
+        {
+            form.Fill("R8", "限价");
+            form.Set("txtLIMITPRICE", "abc");
+            form.Click("btnSave");
+            Assert.Contains("format", Assert.Single(form.Messages));
+            Assert.Null(server.Scalar("select 1 from P_ITEMS where ITEMCODE = @p0", "R8"));
+        }
+        server.AddItem("R8b", "平价", "01", "1", 90m);
+        using (Driver form = new Driver(server, "2", Driver.Row("R8b", "平价", "检查费", "次", "常规", "10", "甲类", "门诊", "90", "否", "否", "否", "否", "有效")))
+        {
+            form.Set("txtWRITERATE", "");
+            form.Click("btnSave");
+            Assert.Contains("format", Assert.Single(form.Messages));
+            Assert.Equal("90", server.Scalar("select printf('%d',WRITERATE) from P_ITEMS where ITEMCODE = @p0", "R8b"));
         }
     }
 
