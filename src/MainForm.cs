@@ -1426,8 +1426,9 @@ namespace M_P_ITEMS_VIEW
                     // Fill appends to any rows already in dsFQ.
                     adapter.Fill(dsFQ, "P_ITEMSSEGMENT");
                 
-                    // From here on the grid shows dsFQ, not dt. The tiered insert in SetITEMS
-                    // still reads dt.
+                    // From here on the grid shows dsFQ, and dt is that table, so a row that Enter
+                    // adds in the last rate cell is one of the bands that UpdateP_ITEMS re-inserts.
+                    dt = dsFQ.Tables[0];
                     gridControl1.DataSource = dsFQ.Tables[0];
                     
                 }

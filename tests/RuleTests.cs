@@ -56,9 +56,11 @@ public class RuleTests
         {
             Assert.Equal(2, form.Get<GridControl>("gridControl1").MainView.RowCount);
             form.Band(1, 3, "50");
+            form.Keys("{ENTER}");
+            form.TypeBands(2, "3{ENTER}2000{ENTER}5000{ENTER}40");
             form.Click("btnSave");
             Assert.Equal(new[] { "修改成功!" }, form.Messages);
-            Assert.Equal("1@80.5,2@50", server.Scalar("select group_concat(IDNO||'@'||WRITERATE) from (select * from P_ITEMSSEGMENT where ITEMCODE = @p0 order by IDNO)", "R3"));
+            Assert.Equal("1@80.5,2@50,3@40", server.Scalar("select group_concat(IDNO||'@'||WRITERATE) from (select * from P_ITEMSSEGMENT where ITEMCODE = @p0 order by IDNO)", "R3"));
         }
     }
 
