@@ -97,8 +97,8 @@ namespace M_P_ITEMS_VIEW
         /// </summary>
         int state = 0;
         /// <summary>
-        /// Holds the saved bands loaded by ShowMessages. UpdateP_ITEMS re-inserts from Tables[0] of
-        /// this set when bands already exist in the database.
+        /// Holds the saved bands loaded by ShowMessages; its Tables[0] is dt, the table that
+        /// UpdateP_ITEMS re-inserts from, until the tiered box is unticked.
         /// </summary>
         DataSet dsFQ = new DataSet();
         /// <summary>
@@ -2012,12 +2012,12 @@ namespace M_P_ITEMS_VIEW
         {
 
             // The update path depends on whether bands already exist in the database and the check
-            // box is still ticked. For example, 1 means existing bands are replaced from dsFQ.
+            // box is still ticked. For example, 1 means existing bands are replaced from the grid.
             string szSQL = "select 1 from P_ITEMSSEGMENT where itemcode = @code";
             SqlCommand mycommand = new SqlCommand(szSQL,con);
             mycommand.Parameters.AddWithValue("@code", code);
             int n = Convert.ToInt32(mycommand.ExecuteScalar());
-            // Existing bands: the item update, the band delete and the re-insert from dsFQ all
+            // Existing bands: the item update, the band delete and the re-insert from dt all
             // commit or roll back together.
             if (n == 1 && this.chkHAVINGSEGMENTS.Checked == true)
             {
@@ -2097,11 +2097,11 @@ namespace M_P_ITEMS_VIEW
                         AddParameters(comm, uh.ITEMCODE);
                         comm.ExecuteNonQuery();
                         //增加新修改的记录
-                        for (int i = 0; i < dsFQ.Tables[0].Rows.Count; i++)
+                        for (int i = 0; i < dt.Rows.Count; i++)
                         {
                             string strSql2 = "exec Pro_P_ITEMSSEGMENT @p0,@p1,@p2,@p3,@p4";
                             comm.CommandText = strSql2;
-                            AddParameters(comm, uh.ITEMCODE, dsFQ.Tables[0].Rows[i][0].ToString(), dsFQ.Tables[0].Rows[i][1], dsFQ.Tables[0].Rows[i][2], dsFQ.Tables[0].Rows[i][3]);
+                            AddParameters(comm, uh.ITEMCODE, dt.Rows[i][0].ToString(), dt.Rows[i][1], dt.Rows[i][2], dt.Rows[i][3]);
                             comm.ExecuteNonQuery();
                         }
                         //提交

@@ -79,6 +79,15 @@ public class RuleTests
             System.Data.DataRow row = (System.Data.DataRow)M_P_ITEMS_VIEW.MainForm.htParams["dr"];
             Assert.Equal("75,否", row[8] + "," + row[9]);
         }
+        server.AddItem("R7b", "分段", "01", "1", 0m, "1,0,500,80");
+        using (Driver form = new Driver(server, "2", Driver.Row("R7b", "分段", "检查费", "次", "常规", "10", "甲类", "门诊", "0", "是", "否", "否", "否", "有效")))
+        {
+            form.Get<CheckBox>("chkHAVINGSEGMENTS").Checked = false;
+            form.Get<CheckBox>("chkHAVINGSEGMENTS").Checked = true;
+            form.TypeBands(0, "1{ENTER}0{ENTER}900{ENTER}66");
+            form.Click("btnSave");
+            Assert.Equal("1:0-900@66", server.Scalar("select group_concat(IDNO||':'||STARTFEE||'-'||ENDFEE||'@'||WRITERATE) from P_ITEMSSEGMENT where ITEMCODE = @p0", "R7b"));
+        }
     }
 
     [Fact]
