@@ -1331,8 +1331,8 @@ namespace M_P_ITEMS_VIEW
                 }
                 uh.STATE = "1";
                 (htParams["dr"] as DataRow)[13] = "有效";
-                // Runs after the caller's row has been written, as in the tiered path, which puts
-                // it back when nothing is saved.
+                // Runs after the caller's row has been written, as in the tiered path; the row is
+                // put back when nothing is saved.
                 if (isNull() == true)
                 {
                     try
